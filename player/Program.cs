@@ -55,7 +55,7 @@ public static class Player
                 Input.Press(Number(p[0]), Number(p[1]));
                 Host.Step();
                 Input.Release(Number(p[0]), Number(p[1]));
-                Host.Step();
+                Host.Run(0.04f);
                 break;
             case "swipe":
                 float x1 = Number(p[0]), y1 = Number(p[1]), x2 = Number(p[2]), y2 = Number(p[3]);
@@ -68,11 +68,11 @@ public static class Player
                     Host.Step();
                 }
                 Input.Release(x2, y2);
-                Host.Step();
+                Host.Run(0.04f);
                 break;
             case "key":
                 Input.Key((KeyCode)Enum.Parse(typeof(KeyCode), rest, true));
-                Host.Step();
+                Host.Run(0.04f);
                 break;
             case "type":
                 GUI.typed = rest;
