@@ -113,7 +113,8 @@ public static class Player
         {
             Collider c = (Collider)o;
             Vector3 p = camera.WorldToScreenPoint(c.transform.position);
-            if (p.z > 0) text.AppendFormat("{0} at ({1:0}, {2:0})\n", c.name, p.x, UnityEngine.Screen.height - p.y);
+            if (p.z > 0 && p.x >= 0 && p.x <= UnityEngine.Screen.width && p.y >= 0 && p.y <= UnityEngine.Screen.height)
+                text.AppendFormat("{0} at ({1:0}, {2:0})\n", c.name, p.x, UnityEngine.Screen.height - p.y);
         }
         text.Append("--- playing:");
         foreach (UnityEngine.Object o in UnityEngine.Object.FindObjectsOfType(typeof(AudioSource)))

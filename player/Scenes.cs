@@ -78,7 +78,7 @@ public static class Scenes
         GameState state = new GameState();
         state.timeTrialStages = new Stage[TimeTrialStageCount];
         for (int i = 0; i < TimeTrialStageCount; i++)
-            state.timeTrialStages[i] = new Stage { type = GameType.TimeTrial, sceneName = "TimeTrial" + (i + 1), cost = 3 * i, level = 1 + i / 5, unlocked = i == 0, difficulty = i, sceneImage = Tex("stage" + (i + 1), 276, 158) };
+            state.timeTrialStages[i] = new Stage { type = GameType.TimeTrial, sceneName = "TimeTrial" + (i + 1), cost = 2 * i, level = 1 + i / 5, unlocked = i == 0, difficulty = i, sceneImage = Tex("stage" + (i + 1), 276, 158) };
         state.knockdownStages = new Stage[2];
         for (int i = 0; i < 2; i++)
             state.knockdownStages[i] = new Stage { type = GameType.Knockdown, sceneName = "Knockdown", level = 1, unlocked = true, difficulty = i, sceneImage = Tex("knockdown" + (i + 1), 276, 158) };
