@@ -43,6 +43,18 @@ public static class Play
 
     public static void TapAt(float x, float y) { Run("tap {0} {1}", x, y); }
 
+    /// <summary>Swipes from the bottom of the screen to the target's screen position.</summary>
+    public static void ThrowAt(Component target)
+    {
+        Vector3 p = Camera.main.WorldToScreenPoint(target.transform.position);
+        Run("swipe 480 480 {0} {1} 0.1", p.x, Screen.height - p.y);
+    }
+
+    public static T[] All<T>() where T : UnityEngine.Object
+    {
+        return UnityEngine.Object.FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
+    }
+
     public static void Wait(float seconds) { Run("wait {0}", seconds); }
 
     public static void Run(string format, params object[] args)
