@@ -169,15 +169,15 @@ public abstract class GameMode : MonoBehaviour, TargetObserver
 		maxDirX = hitPlane.transform.position.z * Mathf.Tan(30.0f);
 		// Current state for the current game
 		stateManager = GameStateManager.Instance;
-		// The stage and game type are pushed to the state manager before InitMode, so
-		// TimeTrialMode must overwrite the stage index itself once it finds the scene's real
-		// stage.
+		// The stage is pushed to the state manager before InitMode, so TimeTrialMode must
+		// overwrite the stage index itself once it finds the scene's real stage.
 		stateManager.CurrentStageIndex = stage;
-		stateManager.CurrentGameType = gameType;
 		// Sound system to play music/sfx with
 		audioManager = AudioManager.Instance;
 		// Init needs to happen here, since some stuff depends on the gameType
 		InitMode();
+		// InitMode sets gameType, so it is pushed to the state manager only now.
+		stateManager.CurrentGameType = gameType;
 		uiManager = UIManager.Instance;
 		// UI is initialised after InitMode because it reads the mode's settings and game type
 		// through this instance.

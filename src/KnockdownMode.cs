@@ -17,8 +17,9 @@ public class KnockdownMode : GameMode
     private int highestCombo;
     private int comboCount;
 
-    // For pausing the game by setting time scale to 0
-    private float timeScale;
+    // For pausing the game by setting time scale to 0; starts at the normal scale, since
+    // clearLevel and replayLevel unpause without an earlier pause
+    private float timeScale = 1f;
 
     // Variable that notes how long until the game should start
     private float startupCountdown;

@@ -1,0 +1,58 @@
+using GameStateModel;
+using UnityEngine;
+using Xunit;
+
+public class KnockdownTests
+{
+    private static KnockdownMode StartKnockdown(string folder)
+    {
+        Play.Start(folder);
+        Play.Tap("Knockdown");
+        Play.Wait(3.2f);
+        Assert.True(Play.Shows("Throws: 6"), Player.Screen());
+        return (KnockdownMode)UIManager.Instance.CurrentMode;
+    }
+
+    [Fact]
+    public void KnockingTheStackDownCompletesTheRoundOnTheKnockdownStage()
+    {
+        KnockdownMode mode = StartKnockdown(Play.NewFolder());
+        GameStateManager manager = GameStateManager.Instance;
+        Assert.True(manager.isLocked(1, GameType.TimeTrial));
+        foreach (BaseTarget piece in Play.All<BaseTarget>())
+        {
+            Play.ThrowAt(piece);
+            Play.Wait(0.6f);
+        }
+        Play.Wait(3f);
+        // Successive stars multiply the mode's 50 a piece: 50 + 100 + 150.
+        Assert.True(Play.Shows("Score: 300") && Play.Shows("New Highscore!"), Player.Screen());
+        Assert.InRange(mode.Bonus, 61, 360);
+        Assert.Equal(3, mode.Grade);
+        Assert.False(manager.isLocked(1, GameType.TimeTrial));
+        Assert.Equal(1, manager.currentState.knockdownStages[0].playCount);
+        Assert.Equal(0, manager.currentState.timeTrialStages[0].playCount);
+        Assert.Equal(300 + mode.Bonus, manager.getHighscore(0, GameType.Knockdown));
+
+        Play.Tap("menu button");
+        Assert.Equal(1f, Time.timeScale);
+        Play.Tap("Knockdown");
+        Play.Wait(3.2f);
+        Assert.True(((KnockdownMode)UIManager.Instance.CurrentMode).isActive());
+    }
+
+    [Fact]
+    public void SpendingEveryThrowEndsTheRound()
+    {
+        KnockdownMode mode = StartKnockdown(Play.NewFolder());
+        for (int i = 0; i < 6; i++)
+        {
+            Play.Run("swipe 480 480 480 100 0.1");
+            Play.Wait(0.6f);
+        }
+        Play.Wait(1.5f);
+        Assert.Equal(StateType.Completed, mode.CurrentState);
+        Assert.Equal(0, mode.ThrowsLeft);
+        Assert.True(Play.Shows("Score: 0"), Player.Screen());
+    }
+}
