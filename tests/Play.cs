@@ -55,6 +55,27 @@ public static class Play
         return UnityEngine.Object.FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
     }
 
+    /// <summary>What the stand-ins print while the action runs.</summary>
+    public static string Printed(Action action)
+    {
+        TextWriter original = Console.Out;
+        StringWriter printed = new StringWriter();
+        Console.SetOut(printed);
+        try { action(); }
+        finally { Console.SetOut(original); }
+        return printed.ToString();
+    }
+
+    /// <summary>Starts on a save folder whose saved state the change has set.</summary>
+    public static GameStateManager StartWithSaved(Action<GameState> change)
+    {
+        string folder = Start();
+        change(GameStateManager.Instance.currentState);
+        GameStateManager.Instance.saveData();
+        Start(folder);
+        return GameStateManager.Instance;
+    }
+
     public static void Wait(float seconds) { Run("wait {0}", seconds); }
 
     public static void Run(string format, params object[] args)

@@ -7,12 +7,7 @@ public class StoreTests
 {
     private static GameStateManager StartWithSavedCoins(int coins, int level)
     {
-        string folder = Play.Start();
-        GameStateManager.Instance.ScrollCount = coins;
-        GameStateManager.Instance.currentState.user.level = level;
-        GameStateManager.Instance.saveData();
-        Play.Start(folder);
-        return GameStateManager.Instance;
+        return Play.StartWithSaved(state => { state.user.coinCount = coins; state.user.level = level; });
     }
 
     private static void TapArrow(int which)
