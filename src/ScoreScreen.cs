@@ -267,6 +267,15 @@ public class ScoreScreen : MonoBehaviour {
 					}
 				}
 			}
+			
+			x = xLeft - buttonWidth;
+			
+			GUI.DrawTexture(new Rect(x, y, buttonWidth, buttonHeight), shareButton);
+			if(GUI.Button(new Rect(x, y, buttonWidth, buttonHeight), GUIContent.none, buttonStyle))
+			{
+				AudioManager.Instance.PlayButtonSound();
+				uiManager.showShareScreen();
+			}
 		}
 	}
 	

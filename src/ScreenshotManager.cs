@@ -2,8 +2,8 @@ using UnityEngine;
 using System.Collections;
 
 /// <summary>
-/// Captures screenshots of game moments and loads them back as textures for sharing. Captures stay
-/// disabled until something clears the disabled flag, which init sets.
+/// Captures screenshots of game moments and loads them back as textures for sharing. init makes
+/// captures ready for a round.
 /// </summary>
 public class ScreenshotManager : MonoBehaviour {
 
@@ -82,7 +82,7 @@ public class ScreenshotManager : MonoBehaviour {
 
     public void init()
     {
-        disabled = true;
+        disabled = false;
         path = string.Empty;
         
 	    Reset();

@@ -4,7 +4,7 @@ using Xunit;
 
 public class TimeTrialTests
 {
-    private static TimeTrialMode StartStageOne(string folder)
+    internal static TimeTrialMode StartStageOne(string folder)
     {
         Play.Start(folder);
         Play.Tap("Time Trial");

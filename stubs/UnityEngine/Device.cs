@@ -274,10 +274,12 @@ namespace UnityEngine
     {
         public string error;
         public byte[] bytes;
+        private string file;
 
         public WWW(string url)
         {
-            try { bytes = File.ReadAllBytes(url.StartsWith("file://") ? url.Substring(7) : url); }
+            file = url.StartsWith("file://") ? url.Substring(7) : url;
+            try { bytes = File.ReadAllBytes(file); }
             catch (Exception e) { error = e.Message; }
         }
 
@@ -287,9 +289,11 @@ namespace UnityEngine
         {
             get
             {
-                if (bytes == null || bytes.Length < 24) return new Texture2D(8, 8);
-                return new Texture2D(bytes[16] << 24 | bytes[17] << 16 | bytes[18] << 8 | bytes[19],
-                                     bytes[20] << 24 | bytes[21] << 16 | bytes[22] << 8 | bytes[23]);
+                Texture2D t = bytes == null || bytes.Length < 24 ? new Texture2D(8, 8)
+                    : new Texture2D(bytes[16] << 24 | bytes[17] << 16 | bytes[18] << 8 | bytes[19],
+                                    bytes[20] << 24 | bytes[21] << 16 | bytes[22] << 8 | bytes[23]);
+                t.name = Path.GetFileName(file);
+                return t;
             }
         }
     }
