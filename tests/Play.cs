@@ -81,5 +81,6 @@ public static class Play
     public static void Run(string format, params object[] args)
     {
         Player.Run(string.Format(CultureInfo.InvariantCulture, format, args));
+        Assert.True(Host.exceptions.Count == 0, string.Join("\n", Host.exceptions));
     }
 }

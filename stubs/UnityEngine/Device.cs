@@ -180,7 +180,7 @@ namespace UnityEngine
         public bool loop;
         private bool playing;
         private float startedAt;
-        internal List<KeyValuePair<AudioClip, float>> oneShots = new List<KeyValuePair<AudioClip, float>>();
+        [NonSerialized] internal List<KeyValuePair<AudioClip, float>> oneShots = new List<KeyValuePair<AudioClip, float>>();
 
         public bool isPlaying
         {

@@ -323,14 +323,15 @@ namespace UnityEngine
             return copy;
         }
 
-        // Scripts keep their public fields, as the engine serializes them; engine components keep all.
+        // Scripts keep their public fields, as the engine serializes them; engine components keep all
+        // but the non-serialized ones.
         private static void CopyFields(Object from, Object to, Dictionary<Object, Object> map)
         {
             for (Type t = from.GetType(); t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
             {
                 bool engine = t.Assembly == typeof(Object).Assembly;
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly))
-                    if (engine || f.IsPublic) f.SetValue(to, MapValue(f.GetValue(from), map));
+                    if ((engine || f.IsPublic) && !f.IsNotSerialized) f.SetValue(to, MapValue(f.GetValue(from), map));
             }
         }
 
