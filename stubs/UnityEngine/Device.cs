@@ -16,7 +16,7 @@ namespace UnityEngine
         public static float realtimeSinceStartup;
     }
 
-    public enum KeyCode { None, Backspace, Return, Escape, Space }
+    public enum KeyCode { None, Escape }
 
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
@@ -282,8 +282,6 @@ namespace UnityEngine
             try { bytes = File.ReadAllBytes(file); }
             catch (Exception e) { error = e.Message; }
         }
-
-        public bool isDone { get { return true; } }
 
         public Texture2D texture
         {

@@ -246,8 +246,6 @@ namespace UnityEngine
             set { rotation = Quaternion.Euler(value); }
         }
 
-        public Vector3 forward { get { return rotation * Vector3.forward; } }
-
         public void Rotate(Vector3 eulers)
         {
             localRot = localRot * Quaternion.Euler(eulers);
