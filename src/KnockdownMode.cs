@@ -229,6 +229,7 @@ public class KnockdownMode : GameMode
     public override void nextLevel()
     {
         GameStateManager.Instance.CurrentStageIndex++;
+        stage = GameStateManager.Instance.CurrentStageIndex;
         Reset();
     }
 

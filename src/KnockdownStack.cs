@@ -29,11 +29,12 @@ public class KnockdownStack : MonoBehaviour
 		return false;
 	}
 
+	// A piece that has fallen below the ground is no longer part of the stack.
 	public bool isInMotion()
 	{
 		foreach (BaseTarget piece in pieces)
 		{
-			if (piece != null && piece.rigidbody.velocity.magnitude > 0.01f)
+			if (piece != null && piece.transform.position.y >= groundY && piece.rigidbody.velocity.magnitude > 0.01f)
 				return true;
 		}
 		return false;

@@ -34,6 +34,19 @@ public class KnockdownTests
         Assert.Equal(0, manager.currentState.timeTrialStages[0].playCount);
         Assert.Equal(300 + mode.Bonus, manager.getHighscore(0, GameType.Knockdown));
 
+        // Next brings the second, last stack with the throws left; its score screen offers no Next.
+        Play.Tap("next button");
+        Play.Wait(3.2f);
+        Assert.True(Play.Shows("Throws: 3"), Player.Screen());
+        foreach (BaseTarget piece in Play.All<BaseTarget>())
+        {
+            Play.ThrowAt(piece);
+            Play.Wait(0.6f);
+        }
+        Play.Wait(3f);
+        Assert.True(Play.Shows("replay button") && !Play.Shows("next button"), Player.Screen());
+        Assert.False(manager.isLocked(2, GameType.TimeTrial));
+
         Play.Tap("menu button");
         Assert.Equal(1f, Time.timeScale);
         Play.Tap("Knockdown");
@@ -45,14 +58,16 @@ public class KnockdownTests
     public void SpendingEveryThrowEndsTheRound()
     {
         KnockdownMode mode = StartKnockdown(Play.NewFolder());
-        for (int i = 0; i < 6; i++)
+        // The struck piece falls off the stack for good while the others stand still.
+        Play.ThrowAt(Play.All<BaseTarget>()[0]);
+        for (int i = 0; i < 5; i++)
         {
-            Play.Run("swipe 480 480 480 100 0.1");
             Play.Wait(0.6f);
+            Play.Run("swipe 480 480 480 100 0.1");
         }
-        Play.Wait(1.5f);
+        Play.Wait(3f);
         Assert.Equal(StateType.Completed, mode.CurrentState);
         Assert.Equal(0, mode.ThrowsLeft);
-        Assert.True(Play.Shows("Score: 0"), Player.Screen());
+        Assert.True(Play.Shows("Score: 50") && Play.Shows("replay button"), Player.Screen());
     }
 }
