@@ -1,5 +1,6 @@
 // Stand-in for the Facebook sign-in and posting service (not rebuilt): the user accepts every
-// sign-in, and a post of a file in persistentDataPath is printed instead of sent.
+// sign-in, the logout view is only shown (the user stays signed in), and a post of a file in
+// persistentDataPath is printed instead of sent.
 using System;
 using System.IO;
 using UnityEngine;
@@ -30,9 +31,7 @@ public class FBAdaptor
 
     public static void ShowLogoutView()
     {
-        loggedIn = false;
-        Console.WriteLine("[facebook] signed out");
-        if (OnLogout != null) OnLogout();
+        Console.WriteLine("[facebook] logout view shown");
     }
 
     public static void HideLoginButton() { }

@@ -8,8 +8,11 @@ public class ShareTests
     public void AScreenshotFromTheRoundIsPostedWithTheTypedMessage()
     {
         TimeTrialTests.StartStageOne(Play.NewFolder());
-        Play.Wait(0.5f);
-        Play.ThrowAt(Play.All<OneshotTarget>()[0]);
+        Play.Wait(4f);
+        OneshotTarget[] targets = Play.All<OneshotTarget>();
+        Play.ThrowAt(targets[0]);
+        Play.Wait(0.6f);
+        Play.ThrowAt(targets[1]);
         Play.Wait(31f);
         Play.Tap("share button");
         Play.Tap("highpoint1.png");
@@ -18,5 +21,12 @@ public class ShareTests
         string printed = Play.Printed(() => { Play.Tap("Post to Facebook!"); Play.Wait(0.1f); });
         Assert.Contains("[facebook] posted " + Path.Combine(Application.persistentDataPath, "highpoint1.png") + " with message: What a throw!", printed);
         Assert.True(Play.Shows("share button"));
+
+        // The signed-in user shares again: the logout view opens, and the user stays signed in.
+        Play.Tap("share button");
+        Play.Tap("comboShot1.png");
+        Play.Run("type Again!");
+        printed = Play.Printed(() => { Play.Tap("Post to Facebook!"); Play.Wait(0.1f); });
+        Assert.Contains("[facebook] posted " + Path.Combine(Application.persistentDataPath, "comboShot1.png") + " with message: Again!", printed);
     }
 }
