@@ -1,0 +1,61 @@
+using UnityEngine;
+using Xunit;
+
+public class RoundScreenTests
+{
+    [Fact]
+    public void PauseStopsTimeMutesContinuesReplaysAndLeavesForTheStageList()
+    {
+        TimeTrialTests.StartStageOne(Play.NewFolder());
+        Play.Tap("PAUSE");
+        Assert.Equal(0f, Time.timeScale);
+        Play.Tap("mute");
+        Assert.True(Play.Shows("unmute"));
+        Assert.DoesNotContain("[game music]", Player.Screen());
+        Play.Tap("continue button");
+        Assert.Equal(1f, Time.timeScale);
+
+        Play.Run("key Escape");
+        Assert.Equal(0f, Time.timeScale);
+        Play.Tap("replay button");
+        Assert.True(Play.Shows("Tap to Continue"), Player.Screen());
+        Play.Tap("Tap to Continue");
+        Play.Wait(3.5f);
+        Play.Run("key Escape");
+        Play.Tap("menu button");
+        Assert.True(Play.Shows("Stage 1") && Play.Shows("Stage 2"), Player.Screen());
+    }
+
+    [Fact]
+    public void TheScoreScreenReplaysAndBuysTheNextStageWithTheCoinsTheRoundEarned()
+    {
+        TimeTrialTests.StartStageOne(Play.NewFolder());
+        Play.Wait(4f);
+        OneshotTarget[] targets = Play.All<OneshotTarget>();
+        Play.ThrowAt(targets[0]);
+        Play.Wait(0.6f);
+        Play.ThrowAt(targets[1]);
+        Play.Wait(31f);
+        Assert.Equal(2, GameStateManager.Instance.ScrollCount);
+
+        Play.Tap("replay button");
+        Assert.True(Play.Shows("Tap to Continue"), Player.Screen());
+        Play.Tap("Tap to Continue");
+        Play.Wait(36f);
+        Play.Tap("next button");
+        Assert.True(Play.Shows("Unlock new level for\n2 coins"), Player.Screen());
+        Play.Tap("Yes");
+        Assert.Equal("TimeTrial2", Application.loadedLevelName);
+        Assert.Equal(0, GameStateManager.Instance.ScrollCount);
+    }
+
+    [Fact]
+    public void TheGravitySliderSetsTheGravityTheGameApplies()
+    {
+        TimeTrialTests.StartStageOne(Play.NewFolder());
+        // The slider runs from 10 to 50 across (25, 525, 320, 15): its middle is 30.
+        Play.TapAt(185, 532);
+        Assert.True(Play.Shows("Gravity = 30"), Player.Screen());
+        Assert.Equal(-30f, Physics.gravity.y);
+    }
+}
