@@ -19,11 +19,10 @@ public class AmbientManager : MonoBehaviour {
 		}
 		set {
 			muted = value;
-			// Only looping playback is started or stopped here; a one-shot that is already playing
-			// keeps going when muted.
+			// Only looping playback is started again here; muting stops a one-shot too.
 			if (!muted && looping)
 				audio.Play();
-			else if (muted && looping)
+			else if (muted)
 				audio.Stop();
 		}
 	}
@@ -47,8 +46,7 @@ public class AmbientManager : MonoBehaviour {
 				StartCoroutine(randomMusicSwap(delay));
 			}
 			else {
-				// Non-looping playback goes through PlayOneShot, so Stop in the isMuted setter is
-				// skipped for it because looping is false.
+				// Non-looping playback goes through PlayOneShot.
 				audio.PlayOneShot(ambientSounds[index]);
 			}
 		}

@@ -131,8 +131,7 @@ public class AudioManager : MonoBehaviour
     {
         for (int i = 0; i < count; i++) 
         {
-            // Unlike the other sounds, this one plays even when muted.
-            audio.PlayOneShot(coinSound, coinSoundVolume);
+            if (!muted) audio.PlayOneShot(coinSound, coinSoundVolume);
 			// Waits only between plays, so three coins take two delays.
 			if (count > 1 && i + 1 < count) yield return new WaitForSeconds(delay);
         }

@@ -165,8 +165,8 @@ public abstract class GameMode : MonoBehaviour, TargetObserver
 		// Cleared before InitMode and Reset run so nothing in them reads a stale time from a
 		// previous scene.
 		gameTime = 0.0f;
-		// Distances for the end points of the swipe, based on the value of Mathf.Tan(30)
-		maxDirX = hitPlane.transform.position.z * Mathf.Tan(30.0f);
+		// Distances for the end points of the swipe, based on the tangent of 30 degrees
+		maxDirX = hitPlane.transform.position.z * Mathf.Tan(30.0f * Mathf.Deg2Rad);
 		// Current state for the current game
 		stateManager = GameStateManager.Instance;
 		// The stage is pushed to the state manager before InitMode, so TimeTrialMode must

@@ -470,8 +470,8 @@ public class GameStateManager : MonoBehaviour {
         timeScale = Time.timeScale;
         Time.timeScale = 0f;
         wasMuted = isMuted;
-        // Goes through the property, so AudioManager is muted too and the saved muted flag is set
-        // while paused.
+        // Goes through the property, so AudioManager is muted too; serializeState saves the
+        // player's own choice (wasMuted) while paused.
         isMuted = true;
     }
 
@@ -655,7 +655,7 @@ public class GameStateManager : MonoBehaviour {
     private SerializableGameState serializeState()
     {
         SerializableGameState state = new SerializableGameState();
-        state.muted = currentState.muted;
+        state.muted = paused ? wasMuted : currentState.muted;
         state.masterEdition = currentState.masterEdition;
         state.playsSinceVideoView = currentState.playsSinceVideoView;
         state.intersitialVideosViewed = currentState.intersitialVideosViewed;

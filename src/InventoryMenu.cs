@@ -115,9 +115,8 @@ public class InventoryMenu : UIMenu
 		this.arrowY = (Screen.height - arrowHeight) / 2;
 		this.gutter = uiSettings.verticalGutter / 2;
 		float halfArrowWidth = arrowWidth / 2;
-		// Pivot uses half the width on both axes, which is the arrow's centre only when the arrow
-		// is square.
-		this.arrowRotation = new Vector2(arrowX + halfArrowWidth, arrowY + halfArrowWidth);
+		// Pivot at the arrow's centre.
+		this.arrowRotation = new Vector2(arrowX + halfArrowWidth, arrowY + arrowHeight / 2);
 		
 		//text area stuff, set x,y in loop
 		this.textWidth = 400 * uiSettings.ScaleRatioX;

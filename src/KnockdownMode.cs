@@ -17,12 +17,14 @@ public class KnockdownMode : GameMode
     private int highestCombo;
     private int comboCount;
 
-    // For pausing the game by setting time scale to 0; starts at the normal scale, since
-    // clearLevel and replayLevel unpause without an earlier pause
+    // For pausing the game by setting time scale to 0
     private float timeScale = 1f;
 
     // Variable that notes how long until the game should start
     private float startupCountdown;
+
+    // State the round was in when paused, restored on resume
+    private StateType stateBeforePause;
 
     #region `Implementation of GameMode`
     public override void InitMode()
@@ -171,19 +173,24 @@ public class KnockdownMode : GameMode
 
     public override void pause(bool pause)
     {
-        if (pause)
+        // Both branches require a state change, so a second pause cannot save 0 as the time scale.
+        if (state != StateType.Paused && pause)
         {
+            stateBeforePause = state;
             state = StateType.Paused;
             // The previous time scale is saved so unpausing restores it rather than forcing 1.
             timeScale = Time.timeScale;
             Time.timeScale = 0;
             uiManager.showPauseScreen();
         }
-        else
+        else if (state == StateType.Paused && !pause)
         {
-            state = StateType.Active;
+            state = stateBeforePause;
             Time.timeScale = timeScale;
-            uiManager.showHUD();
+            if (state == StateType.Startup)
+                uiManager.startGame(startupCountdown);
+            else
+                uiManager.showHUD();
         }
     }
 
@@ -243,7 +250,7 @@ public class KnockdownMode : GameMode
     {
         int curseqnum;
 		// Update Combo counter
-        curseqnum = star.Sequence;
+        curseqnum = star != null ? star.Sequence : lastHit;
 		// Combo continues only if this star's sequence is no more than one past the last scoring
 		// star's, i.e. the same or the very next throw.
 		if (hit.allowCombo && curseqnum <= lastHit + 1)    // If the target allows combo and we've hit a new throw, combo

@@ -182,7 +182,10 @@ public class MenuManager : MonoBehaviour, ModalManager
 		hideAll();
 		stateManager.LastMenu = "credits";
 		this.currentMenu = this.credits;
-		credits.Hide(false);
+		if(this.credits!=null)
+		{
+			credits.Hide(false);
+		}
 		if(this.swaingCamera!=null)
 		{
 			this.swaingCamera.paused = true;

@@ -13,6 +13,8 @@ public class MusicManager : MonoBehaviour {
     private bool muted;
     private bool playRandom;
     private bool looping;
+    // Numbers the random swap chains; only the newest one swaps
+    private int swapChain;
 
     public bool isMuted
     {
@@ -66,7 +68,7 @@ public class MusicManager : MonoBehaviour {
             // one.
             if (playRandom)
             {
-                StartCoroutine(randomMusicSwap());
+                StartCoroutine(randomMusicSwap(++swapChain));
             }
             else
             {
@@ -104,13 +106,13 @@ public class MusicManager : MonoBehaviour {
     }
 
     //Player music swapping in random order
-    private IEnumerator randomMusicSwap()
+    private IEnumerator randomMusicSwap(int chain)
     {
         AudioClip current = audio.clip;
         yield return new WaitForSeconds(current.length);
-        // Stops the chain if looping was turned off or the clip changed during the wait, so a
-        // newer call isn't overridden by an old coroutine.
-        if(looping && playRandom && current == audio.clip)
+        // Stops the chain if looping was turned off, the clip changed or a newer chain started
+        // during the wait, so a newer call isn't overridden by an old coroutine.
+        if(looping && playRandom && current == audio.clip && chain == swapChain)
         {          
             int newIndex = UnityEngine.Random.Range(0, currentSelection.Length);
             audio.clip = currentSelection[newIndex];
@@ -118,7 +120,7 @@ public class MusicManager : MonoBehaviour {
             {
                 audio.Play();
             }
-            StartCoroutine(randomMusicSwap());
+            StartCoroutine(randomMusicSwap(chain));
         }
     }
 }

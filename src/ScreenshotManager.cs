@@ -261,6 +261,8 @@ public class ScreenshotManager : MonoBehaviour {
         highestPoint = 0;
         
         hasHighscore = false;
+        hasDoubleHit = false;
+        hasTargetHit = false;
         unloadScreenshots(0);
     }
 
@@ -301,6 +303,7 @@ public class ScreenshotManager : MonoBehaviour {
 
     IEnumerator LoadScreenshotInToSlot(string filename, int slot)
     {
+        Texture[] slots = loadedScreenshots;
         loadedScreenshotFilenames[slot] = filename;
 
         // Reads from persistentDataPath, which assumes CaptureScreenshot wrote its relative
@@ -309,6 +312,12 @@ public class ScreenshotManager : MonoBehaviour {
         Debug.Log("Async screenshot load: " + fullPath); // For debugging
         WWW loadProc = new WWW("file://" + fullPath);
         yield return loadProc;
+        // A Reset or newer load in the meantime has replaced the slots: this texture is not shown.
+        if (slots != loadedScreenshots)
+        {
+            Destroy(loadProc.texture);
+            yield break;
+        }
         loadedScreenshots[slot] = loadProc.texture;
         Debug.Log(loadedScreenshots[slot]);
     }

@@ -146,7 +146,7 @@ public class ShareMenu : MonoBehaviour {
 				scrollActive = false;
 				scrollDist = 0;
 			} else if(touch.phase == TouchPhase.Moved) {
-				if(scrollBox.Contains(touch.position)) {
+				if(scrollBox.Contains(new Vector2(touch.position.x, Screen.height - touch.position.y))) {
 					scrollDist += Mathf.Abs(touch.deltaPosition.x);
 					scrollVelocity = touch.deltaPosition.x * scrollSpeedModifier;
 					scrollPosition.x += scrollVelocity * scrollDirectionModifier;
@@ -159,7 +159,7 @@ public class ShareMenu : MonoBehaviour {
 				touchEnded = true;
 			}
 		} else {
-			if(scrollBox.Contains(Input.mousePosition)) {
+			if(scrollBox.Contains(new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y))) {
 				if(Input.GetMouseButtonDown(0)) {
 					touchEnded = false;
 					scrollActive = false;

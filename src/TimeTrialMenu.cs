@@ -68,7 +68,7 @@ public class TimeTrialMenu : UIMenu {
 	public void ShowRange(int start, int count) {
 		startIndex = start;
 		showCount = count;
-		int visibleCells = stateMgr.TimeTrialStageCount;
+		int visibleCells = stateMgr.TimeTrialStageCount - start;
 
 		if (count > 0) {
 			visibleCells = count;
@@ -96,9 +96,8 @@ public class TimeTrialMenu : UIMenu {
 		label="Timetrial";
        textStyle = new GUIStyle(uiSettings.CurrentLeftTextStyle);
        textStyle.normal.textColor = Color.red;
-       // This is the shared style object from UISettings rather than a copy, so setting its text
-       // color also changes every other screen that draws with it.
-       centerTextStyle = uiSettings.CurrentCenteredTextStyle;
+       // A copy, so the text color set here leaves the other screens' shared style as it is.
+       centerTextStyle = new GUIStyle(uiSettings.CurrentCenteredTextStyle);
        centerTextStyle.normal.textColor = stageNameColor;
        menuLabelStyle = uiSettings.CurrentMenuTextStyle;
 
@@ -175,7 +174,7 @@ public class TimeTrialMenu : UIMenu {
 					scrollDist = 0;
 				}
 				else if (aTouch.phase == UnityEngine.TouchPhase.Moved) {
-					if (scrollBox.Contains(aTouch.position)) {
+					if (scrollBox.Contains(new Vector2(aTouch.position.x, Screen.height - aTouch.position.y))) {
 						scrollDist += Mathf.Abs(aTouch.deltaPosition.x);
 						scrollVelocity = (aTouch.deltaPosition.x * scrollSpeedModifier);
 						scrollPosition.x += (scrollVelocity*scrollDirectionModifier);
@@ -192,7 +191,7 @@ public class TimeTrialMenu : UIMenu {
         }
         else {
             //Otherwise check the mouse
-            if(scrollBox.Contains(Input.mousePosition)) {
+            if(scrollBox.Contains(new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y))) {
                 if (Input.GetMouseButtonDown(0)) {
                     touchEnded=false;
                     scrollActive = false;

@@ -34,6 +34,8 @@ public class TimeTrialMode : GameMode
 	private float lastHitTime;
 	// For Pausing the game by setting time scale to 0
 	private float timeScale;
+	// State the round was in when paused, restored on resume
+	private StateType stateBeforePause;
 	// Style for the combo display
 	private GUIStyle comboStyle;
 	// Style for the floating score points
@@ -234,7 +236,7 @@ public class TimeTrialMode : GameMode
 		bonus = Mathf.CeilToInt(score * ((float)accuracy/100f) * settings.accuracyBonusMultiplier);
 
 		// Calculate current grade with the settings in the GameMode
-		grade = Mathf.Min(Mathf.FloorToInt((score + bonus - settings.minScoreToClear + settings.scoreRequiredPerScroll) / settings.scoreRequiredPerScroll), 3);
+		grade = Mathf.Max(0, Mathf.Min(Mathf.FloorToInt((score + bonus - settings.minScoreToClear + settings.scoreRequiredPerScroll) / settings.scoreRequiredPerScroll), 3));
 		
 		Stage stage = stateManager.CurrentStage;
 		int highscoreBonus = 0;
@@ -296,6 +298,7 @@ public class TimeTrialMode : GameMode
         // time scale with 0.
         if (state != StateType.Paused && pause == true)
 		{
+			stateBeforePause = state;
 			state = StateType.Paused;
 			timeScale = Time.timeScale;
 			Time.timeScale = 0;
@@ -303,9 +306,12 @@ public class TimeTrialMode : GameMode
 		}
 		else if (state == StateType.Paused && pause == false)
 		{
-			state = StateType.Active;
+			state = stateBeforePause;
 			Time.timeScale = timeScale;
-			uiManager.showHUD();
+			if (state == StateType.Startup)
+				uiManager.startGame(startupCountdown);
+			else
+				uiManager.showHUD();
 		}
 	}
 

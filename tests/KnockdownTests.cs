@@ -55,6 +55,28 @@ public class KnockdownTests
     }
 
     [Fact]
+    public void AHitWithNoStarScoresThePlainValue()
+    {
+        KnockdownMode mode = StartKnockdown(Play.NewFolder());
+        mode.targetHit(Play.All<BaseTarget>()[0], 50, null);
+        Assert.Equal(50, mode.Score);
+    }
+
+    [Fact]
+    public void PausingTwiceThenContinuingGoesOnWithTheCountdown()
+    {
+        Play.Start();
+        Play.Tap("Knockdown");
+        Play.Run("key Escape");
+        Play.Tap("PAUSE");
+        Play.Tap("continue button");
+        Assert.Equal(1f, Time.timeScale);
+        Assert.Equal(StateType.Startup, UIManager.Instance.CurrentMode.CurrentState);
+        Play.Wait(3.2f);
+        Assert.True(UIManager.Instance.CurrentMode.isActive() && Play.Shows("Throws: 6"), Player.Screen());
+    }
+
+    [Fact]
     public void SpendingEveryThrowEndsTheRound()
     {
         KnockdownMode mode = StartKnockdown(Play.NewFolder());

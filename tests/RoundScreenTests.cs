@@ -27,6 +27,31 @@ public class RoundScreenTests
     }
 
     [Fact]
+    public void ContinuingResumesTheRoundInTheStateItWasPausedIn()
+    {
+        Play.Start();
+        Play.Tap("Time Trial");
+        Play.Tap("Stage 1");
+        Play.Tap("Tap to Continue");
+        Play.Run("key Escape");
+        Play.Tap("continue button");
+        TimeTrialMode mode = (TimeTrialMode)UIManager.Instance.CurrentMode;
+        Assert.Equal(StateType.Startup, mode.CurrentState);
+        Play.Wait(3.5f);
+        Assert.Contains("[game music]", Player.Screen());
+
+        // A new highscore keeps the HUD up for a moment after time runs out; a pause there
+        // must not end the round a second time.
+        for (int i = 0; i < 4; i++)
+            mode.targetHit((OneshotTarget)Object.Instantiate(mode.targetPrefabs[0]), 100, null);
+        Play.Wait(30.5f);
+        Play.Tap("PAUSE");
+        Play.Tap("continue button");
+        Play.Wait(2f);
+        Assert.Equal(2, GameStateManager.Instance.ScrollCount);
+    }
+
+    [Fact]
     public void TheScoreScreenReplaysAndBuysTheNextStageWithTheCoinsTheRoundEarned()
     {
         TimeTrialTests.StartStageOne(Play.NewFolder());

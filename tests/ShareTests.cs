@@ -15,6 +15,10 @@ public class ShareTests
         Play.ThrowAt(targets[1]);
         Play.Wait(31f);
         Play.Tap("share button");
+        float x = Play.Find("highpoint1.png").rect.x;
+        Play.Run("swipe 900 110.5 500 110.5 0.3");
+        Play.Wait(2f);
+        Assert.True(Play.Find("highpoint1.png").rect.x < x, Player.Screen());
         Play.Tap("highpoint1.png");
         Play.Run("type What a throw!");
         Assert.True(Play.Shows("What a throw!"));

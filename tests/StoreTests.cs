@@ -59,6 +59,16 @@ public class StoreTests
     }
 
     [Fact]
+    public void ADragAlongTheStageListsTopEdgeScrollsIt()
+    {
+        Play.Start();
+        Play.Tap("Time Trial");
+        Play.Run("swipe 900 110.5 300 110.5 0.3");
+        Play.Wait(1f);
+        Assert.True(Play.Shows("Stage 6") && !Play.Shows("Stage 1"), Player.Screen());
+    }
+
+    [Fact]
     public void TheStoreArrowsWrapRoundBothEnds()
     {
         Play.Start();

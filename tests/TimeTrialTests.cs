@@ -43,6 +43,26 @@ public class TimeTrialTests
         Assert.Equal(2, save.user.highestCombo);
     }
 
+    [Fact]
+    public void AStarThrownToTheRightSlantsOppositeToTheThrow()
+    {
+        StartStageOne(Play.NewFolder());
+        Play.Run("swipe 480 480 900 200 0.1");
+        Shuriken star = System.Array.Find(Play.All<Shuriken>(), s => s.InFlight());
+        // Euler z runs 0 to 360: a negative slant reads just under 360.
+        Assert.InRange(star.transform.eulerAngles.z, 180f, 360f);
+    }
+
+    [Fact]
+    public void ARoundFarBelowTheClearScoreGradesZeroAndTakesNoExperience()
+    {
+        TimeTrialMode mode = StartStageOne(Play.NewFolder());
+        mode.settings.minScoreToClear = 1000;
+        Play.Wait(31f);
+        Assert.Equal(0, mode.Grade);
+        Assert.Equal(0, GameStateManager.Instance.currentState.user.experience);
+    }
+
     private static Shuriken Star(int sequence)
     {
         Shuriken star = (Shuriken)Object.Instantiate(GameStateManager.Instance.ActiveStar.starPrefab);
