@@ -50,7 +50,7 @@ public abstract class GameMode : MonoBehaviour, TargetObserver
 	// How many throws are left in the current level
 	protected int throwsLeft;	
 	// How many throws were left at the start of the level
-	protected int lastThrowsleft;	
+	protected int lastThrowsLeft;	
 	// The countdown for the current level (TimeTrial)
 	protected float countdown;
 	// Current delay before a new star spawns (after it's hit/missed)

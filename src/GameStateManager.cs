@@ -26,7 +26,7 @@ public class GameStateManager : MonoBehaviour {
     public int maxPlaysPerVideoView = 3;
 
 	//AdColony IDs
-	private string intersitialZone;
+	private string interstitialZone;
 	private string v4vcZone;
 
     public bool interstitialVideosEnabled = true;
@@ -521,12 +521,12 @@ public class GameStateManager : MonoBehaviour {
 			AdColony.OnV4VCResult = OnV4VCResult;
             FBManager.Instance.Init();
 
-            intersitialZone = "YOUR_INTERSTITIAL_ZONE_ID";
+            interstitialZone = "YOUR_INTERSTITIAL_ZONE_ID";
         	v4vcZone = "YOUR_V4VC_ZONE_ID";
         	AdColony.Configure( 
         		"1.0", 
         		"YOUR_ADCOLONY_APP_ID", 
-        		new string[] { intersitialZone, v4vcZone });
+        		new string[] { interstitialZone, v4vcZone });
 
         }
     }
@@ -757,12 +757,12 @@ public class GameStateManager : MonoBehaviour {
     public void PlayInterstitial()
     {   
         // Master edition players never get interstitials.
-        if (interstitialVideosEnabled && !currentState.masterEdition && intersitialZone != null && AdColony.IsVideoAvailable(intersitialZone))
+        if (interstitialVideosEnabled && !currentState.masterEdition && interstitialZone != null && AdColony.IsVideoAvailable(interstitialZone))
 		{
 			// The view is counted before the ad is requested, so a request that fails to show
 			// still counts.
 			currentState.ShowVideo();
-			AdColony.ShowVideoAd(intersitialZone);
+			AdColony.ShowVideoAd(interstitialZone);
         }
     }
 

@@ -52,7 +52,7 @@ public class KnockdownMode : GameMode
 		base.Reset();
         clearStack();
 		// Store current ammo count for replay
-		lastThrowsleft = throwsLeft;		
+		lastThrowsLeft = throwsLeft;		
 		// Store hit info from last star
         lastHit = -1;
 		// Player score
@@ -229,7 +229,7 @@ public class KnockdownMode : GameMode
     public override void replayLevel()
     {
         pause(false);
-        throwsLeft = lastThrowsleft;
+        throwsLeft = lastThrowsLeft;
         Reset();
     }
 

@@ -65,13 +65,13 @@ public class MainMenu : UIMenu
 		float x = uiSettings.gutter;
 		float y = uiSettings.verticalGutter;
 		
-		Texture2D temp = muteButton;
+		Texture2D muteIcon = muteButton;
 		if(GameStateManager.Instance.isMuted)
 		{
-			temp = unMuteButton;
+			muteIcon = unMuteButton;
 		}
 		
-		if(GUI.Button(new Rect(x,y,muteButtonWidth,muteButtonHeight), temp, muteButtonStyle))
+		if(GUI.Button(new Rect(x,y,muteButtonWidth,muteButtonHeight), muteIcon, muteButtonStyle))
 		{
 			AudioManager.Instance.PlayButtonSound();
 			GameStateManager.Instance.isMuted = !GameStateManager.Instance.isMuted;
@@ -84,15 +84,15 @@ public class MainMenu : UIMenu
 
 		for(int i = 0; i < sceneNames.Length; i++)
 		{
-			string temp2 = buttonText[i]; 
+			string buttonLabel = buttonText[i]; 
 			// The halloween button gets empty text on the button itself and its label is drawn
 			// after with a shadow in the orange menu colour.
 			if(sceneNames[i] == "halloweenMenu")
 			{
-				temp2 = string.Empty;
+				buttonLabel = string.Empty;
 			}
 			
-			if(GUI.Button (new Rect(x,y,buttonWidth,buttonHeight),temp2,buttonStyle) )
+			if(GUI.Button (new Rect(x,y,buttonWidth,buttonHeight),buttonLabel,buttonStyle) )
 			{
 				AudioManager.Instance.PlayButtonSound();
 				manager.loadScene(sceneNames[i]);

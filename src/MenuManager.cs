@@ -6,7 +6,7 @@ public class MenuManager : MonoBehaviour, ModalManager
 	private UISettings uiSettings;
 	private UIManager uiManager;
 	private GameStateManager stateManager;
-	private SwayingCamera swaingCamera;
+	private SwayingCamera swayingCamera;
 	
 	public MainMenu mainMenu;
 	public TimeTrialMenu timeTrialMenu;
@@ -52,7 +52,7 @@ public class MenuManager : MonoBehaviour, ModalManager
 	public void Init(UIManager manager, UserHUD userHud, PurchaseModal purchaseModal, bool show)
 	{
 		// Main camera may lack a SwayingCamera, so every use below checks for null.
-		swaingCamera = Camera.mainCamera.GetComponent<SwayingCamera>();
+		swayingCamera = Camera.mainCamera.GetComponent<SwayingCamera>();
 		uiSettings = UISettings.Instance;
 		this.uiManager = manager;
 		this.stateManager = GameStateManager.Instance;
@@ -123,9 +123,9 @@ public class MenuManager : MonoBehaviour, ModalManager
 		stateManager.LastMenu = "mainMenu";
 		this.currentMenu = this.mainMenu; 
 		mainMenu.Hide(false);
-		if(this.swaingCamera!=null)
+		if(this.swayingCamera!=null)
 		{
-			this.swaingCamera.paused = false;
+			this.swayingCamera.paused = false;
 		}
 	}
 	
@@ -141,9 +141,9 @@ public class MenuManager : MonoBehaviour, ModalManager
 		timeTrialMenu.Hide(false);
 		userHud.Hide(false);
 		userHud.showV4VCButton = true;
-		if(this.swaingCamera!=null)
+		if(this.swayingCamera!=null)
 		{
-			this.swaingCamera.paused = true;
+			this.swayingCamera.paused = true;
 		}
 	}
 	
@@ -157,9 +157,9 @@ public class MenuManager : MonoBehaviour, ModalManager
 		timeTrialMenu.Hide(false);
 		userHud.Hide(false);
 		userHud.showV4VCButton = true;
-		if(this.swaingCamera!=null)
+		if(this.swayingCamera!=null)
 		{
-			this.swaingCamera.paused = true;
+			this.swayingCamera.paused = true;
 		}
 	}
 	
@@ -171,9 +171,9 @@ public class MenuManager : MonoBehaviour, ModalManager
 		inventoryMenu.Hide(false);
 		userHud.Hide(false);
 		userHud.showV4VCButton = true;
-		if(this.swaingCamera!=null)
+		if(this.swayingCamera!=null)
 		{
-			this.swaingCamera.paused = true;
+			this.swayingCamera.paused = true;
 		}
 	}
 	
@@ -186,9 +186,9 @@ public class MenuManager : MonoBehaviour, ModalManager
 		{
 			credits.Hide(false);
 		}
-		if(this.swaingCamera!=null)
+		if(this.swayingCamera!=null)
 		{
-			this.swaingCamera.paused = true;
+			this.swayingCamera.paused = true;
 		}
 	}
 	

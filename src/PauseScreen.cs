@@ -89,12 +89,12 @@ public class PauseScreen : MonoBehaviour
 		float y = topSection/2 - buttonHeight/2;
 		
 		//mute button
-		Texture2D temp = muteButton;
+		Texture2D muteIcon = muteButton;
 		if(GameStateManager.Instance.isMuted)
 		{
-			temp = unMuteButton;
+			muteIcon = unMuteButton;
 		}
-		if(GUI.Button(new Rect(x,y,buttonWidth,buttonHeight), temp, buttonStyle))
+		if(GUI.Button(new Rect(x,y,buttonWidth,buttonHeight), muteIcon, buttonStyle))
 		{
 			// The click sound plays before muting or after unmuting, so it is heard in whichever
 			// state has sound on.

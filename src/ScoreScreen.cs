@@ -144,9 +144,9 @@ public class ScoreScreen : MonoBehaviour {
 		
 		if(!showModal)
 		{
-			int score_rank = uiManager.CurrentMode.Grade;
-			int scorebonus = uiManager.CurrentMode.Bonus;
-			int scoretotal = uiManager.CurrentMode.Score;
+			int grade = uiManager.CurrentMode.Grade;
+			int bonus = uiManager.CurrentMode.Bonus;
+			int score = uiManager.CurrentMode.Score;
 			int highscore = uiManager.CurrentMode.highscore();
 			
 			y = yTop;
@@ -160,24 +160,24 @@ public class ScoreScreen : MonoBehaviour {
 			{
 				x += percent;
 				
-				Texture2D tempRating = emptyRatingIcon;
-				if(score_rank > i)
-					tempRating = ratingIcon;
-				GUI.DrawTexture(new Rect(x, y, scrollWidth, scrollHeight), tempRating);
+				Texture2D ratingTexture = emptyRatingIcon;
+				if(grade > i)
+					ratingTexture = ratingIcon;
+				GUI.DrawTexture(new Rect(x, y, scrollWidth, scrollHeight), ratingTexture);
 			}
 			
-			if(score_rank > 0)
+			if(grade > 0)
 			{
 				x = ratingXLeft;
 				// Grade 1 maps to rank[0]; a grade above rank.Length would index past the array.
-				GUI.DrawTexture(new Rect(x, y, scrollWidth, scrollHeight), rank[score_rank-1]);
+				GUI.DrawTexture(new Rect(x, y, scrollWidth, scrollHeight), rank[grade-1]);
 			}
 			
 			y += scrollHeight;
 			string highscoreString = "New Highscore!";
 			// Compared on score plus bonus; a total equal to the stored highscore counts as a new
 			// one.
-			if(scoretotal + scorebonus < highscore)
+			if(score + bonus < highscore)
 			{
 				highscoreString = string.Format("Highscore: {0}", highscore);
 			}
@@ -187,15 +187,15 @@ public class ScoreScreen : MonoBehaviour {
 			
 			y = yTop;
 			
-			GUI.Label(new Rect(x, y, textWidth, textHeight), string.Format("Score: {0}", scoretotal), currentRightTextStyle);
+			GUI.Label(new Rect(x, y, textWidth, textHeight), string.Format("Score: {0}", score), currentRightTextStyle);
 			
 			y += textHeight + verticalGutter;
 			
-			GUI.Label(new Rect(x, y, textWidth, textHeight), string.Format("Bonus: {0}", scorebonus), currentRightTextStyle);
+			GUI.Label(new Rect(x, y, textWidth, textHeight), string.Format("Bonus: {0}", bonus), currentRightTextStyle);
 			
 			y += textHeight + verticalGutter;
 			
-			GUI.Label(new Rect(x, y, textWidth, textHeight), string.Format("Total: {0}", scoretotal+scorebonus), currentRightTextStyle);
+			GUI.Label(new Rect(x, y, textWidth, textHeight), string.Format("Total: {0}", score+bonus), currentRightTextStyle);
 			
 			int numButtons = 3;
 			// Each button ends at the right edge of its third of the row, e.g. the second at xLeft
