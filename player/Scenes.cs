@@ -1,5 +1,5 @@
 // The start's scene builders: in code, what each scene file would hold, with the plainest settings
-// that let every job run (blank named textures, silent clips, styles with font sizes).
+// that let every screen and round run (blank named textures, silent clips, styles with font sizes).
 using GameStateModel;
 using UnityEngine;
 

@@ -295,7 +295,7 @@ public abstract class GameMode : MonoBehaviour, TargetObserver
 		// divide by zero below.
 		float totalTime = Time.time - startTime;
 		// Figure out where the flick ended out.
-		Vector3 endPos = Camera.main.ScreenToWorldPoint(new Vector3(touchPos.x, touchPos.y, touchPos.z));
+		Vector3 endPos = Camera.main.ScreenToWorldPoint(touchPos);
 		// Create direction and line it up with the star.
 		Vector3 dir = endPos - spawnPoint.position;
 		// Power calculations

@@ -221,6 +221,6 @@ public class DataShuriken {
     public int accuracy() {
         if (throws == 0) return 0;
         // Rounds up, so 1 hit in 3 throws gives 34; no throws gives 0 instead of dividing by zero.
-        return Mathf.CeilToInt( (float) hits / (float) throws * 100);
+        return Mathf.CeilToInt( (float) hits / throws * 100);
     }
 }

@@ -92,7 +92,7 @@ public class InventoryMenu : UIMenu
 		buttonWidth = menuIcon.width * (buttonHeight/menuIcon.height);
 		
 		//set up menu buttons
-		float ratio = (float)menuButtonStyle.normal.background.height / (float)menuButtonStyle.normal.background.width;
+		float ratio = (float)menuButtonStyle.normal.background.height / menuButtonStyle.normal.background.width;
 		// Menu buttons take at most a third of the screen width and never grow past the background
 		// texture's own width.
 		menuButtonWidth = Mathf.Min(Screen.width / 3f, menuButtonStyle.normal.background.width);
@@ -114,9 +114,8 @@ public class InventoryMenu : UIMenu
 		this.arrowX = 40 * uiSettings.ScaleRatioX;
 		this.arrowY = (Screen.height - arrowHeight) / 2;
 		this.gutter = uiSettings.verticalGutter / 2;
-		float halfArrowWidth = arrowWidth / 2;
 		// Pivot at the arrow's centre.
-		this.arrowRotation = new Vector2(arrowX + halfArrowWidth, arrowY + arrowHeight / 2);
+		this.arrowRotation = new Vector2(arrowX + arrowWidth / 2, arrowY + arrowHeight / 2);
 		
 		//text area stuff, set x,y in loop
 		this.textWidth = 400 * uiSettings.ScaleRatioX;
@@ -210,7 +209,7 @@ public class InventoryMenu : UIMenu
 			// unlocks the star and equips it in the same click.
 			if(currentStarData.cost <= stateMgr.currentState.user.coinCount && currentStarData.level <= stateMgr.currentState.user.level)
 			{
-				if(GUI.Button (new Rect(x + buttonXOffset,menuButtonY,menuButtonWidth,menuButtonHeight),string.Format("Buy!", currentStarData.cost),menuButtonStyle) )
+				if(GUI.Button (new Rect(x + buttonXOffset,menuButtonY,menuButtonWidth,menuButtonHeight),"Buy!",menuButtonStyle) )
 				{
 					AudioManager.Instance.PlayButtonSound();
 					stateMgr.currentState.user.coinCount -= currentStarData.cost;

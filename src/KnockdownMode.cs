@@ -141,7 +141,7 @@ public class KnockdownMode : GameMode
         {
             // The accuracy multiplier is applied here, so accuracy can exceed 100; e.g. 8 hits in
             // 10 throws with a multiplier of 1.5 gives 120.
-            accuracy = Mathf.RoundToInt((float)hitCount / (float)throwCount * 100f * settings.accuracyBonusMultiplier);
+            accuracy = Mathf.RoundToInt((float)hitCount / throwCount * 100f * settings.accuracyBonusMultiplier);
         }
 
         // Calculate time bonus (faster is better).  Not zero-summed
@@ -248,9 +248,8 @@ public class KnockdownMode : GameMode
     // This is the master hit detection method...
     public override void targetHit(BaseTarget hit, float hitValue, Shuriken star)
     {
-        int curseqnum;
 		// Update Combo counter
-        curseqnum = star != null ? star.Sequence : lastHit;
+        int curseqnum = star != null ? star.Sequence : lastHit;
 		// Combo continues only if this star's sequence is no more than one past the last scoring
 		// star's, i.e. the same or the very next throw.
 		if (hit.allowCombo && curseqnum <= lastHit + 1)    // If the target allows combo and we've hit a new throw, combo

@@ -42,7 +42,7 @@ public class LoadingScreen : MonoBehaviour
 		this.uiManager = uiManager;
 		this.uiSettings = UISettings.Instance;
 		
-		float ratio = (float)uiSettings.menuButtonStyle.normal.background.height / (float)uiSettings.menuButtonStyle.normal.background.width;		
+		float ratio = (float)uiSettings.menuButtonStyle.normal.background.height / uiSettings.menuButtonStyle.normal.background.width;		
 		
 		GUIContent continueText = new GUIContent("Tap to Continue");
 		// Button width fits the prompt text plus a gutter on each side, and height keeps the

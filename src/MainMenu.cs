@@ -40,7 +40,7 @@ public class MainMenu : UIMenu
 		this.topX = leftGutter = uiSettings.gutter;
 		this.topGutter = uiSettings.verticalGutter;
 		
-		float ratio = (float)buttonStyle.normal.background.height / (float)buttonStyle.normal.background.width;		
+		float ratio = (float)buttonStyle.normal.background.height / buttonStyle.normal.background.width;		
 		
 		this.buttonWidth = Mathf.Min(Screen.width / 3f, buttonStyle.normal.background.width);
 		this.buttonHeight = ratio * buttonWidth;

@@ -62,7 +62,7 @@ public class PauseScreen : MonoBehaviour
 		//calculate the button area
 		//see if we have overlap
 		this.buttonWidth = 124 * uiSettings.ScaleRatioX;
-		this.buttonHeight = (float)buttonWidth * buttonRatio;
+		this.buttonHeight = buttonWidth * buttonRatio;
 		
 		// When three buttons at the reference size would overflow the lower section they are
 		// shrunk to fit, with 10 pixels spare each, keeping the 81:124 ratio.

@@ -78,7 +78,7 @@ public class ScoreScreen : MonoBehaviour {
 		verticalGutter = uiSettings.verticalGutter;
 		
 		float aspectRatio = 0.5625f;
-		float aspectRatioCheck = (float)Screen.height/(float)Screen.width;
+		float aspectRatioCheck = (float)Screen.height/Screen.width;
 		
 		// Screen height/width of 0.5625 is 16:9; when the screen is wider than that, the splash
 		// fills the height, e.g. 1136x640 gives 640 high and about 1138 wide.
@@ -94,8 +94,8 @@ public class ScoreScreen : MonoBehaviour {
 		}
 		
 		// Calculate scale ratios
-		float heightScaleRatio = (float)splashHeight/540f;
-		float widthScaleRatio = (float)splashWidth/960f;
+		float heightScaleRatio = splashHeight/540f;
+		float widthScaleRatio = splashWidth/960f;
 
 		// Scroll
 		scrollHeight = 160 * heightScaleRatio;
@@ -203,7 +203,7 @@ public class ScoreScreen : MonoBehaviour {
 			float margin = (xRight-xLeft)/numButtons;
 			
 			x = xLeft + margin - buttonWidth;
-			y = yBottom - (buttonHeight * 1);
+			y = yBottom - buttonHeight;
 			
 			GUI.DrawTexture(new Rect(x, y, buttonWidth, buttonHeight), scoresButton);
 			// An invisible button over the texture makes the image clickable.

@@ -101,7 +101,7 @@ public class ShareMenu : MonoBehaviour {
 		gutter = 12f * uiSettings.ScaleRatioY;
 		
 		frameHeight = 265f * uiSettings.ScaleRatioY;
-		float aspectRatio = ((float)Screen.width/(float)Screen.height);
+		float aspectRatio = ((float)Screen.width/Screen.height);
 		frameWidth = frameHeight * aspectRatio;
 		
 		scrollBoxHeight = frameHeight + textStyle.fontSize + uiSettings.verticalGutter;
@@ -241,7 +241,7 @@ public class ShareMenu : MonoBehaviour {
 		// Message is capped at 128 characters.
 		shareText = GUI.TextField(new Rect(x, y, inputWidth, inputHeight), shareText, 128);
 		
-		float aspectRatio = ((float)uiSettings.menuButtonStyle.normal.background.height/(float)uiSettings.menuButtonStyle.normal.background.width);
+		float aspectRatio = ((float)uiSettings.menuButtonStyle.normal.background.height/uiSettings.menuButtonStyle.normal.background.width);
 		float buttonInputWidth = 500 * uiSettings.ScaleRatioX;
 		float buttonInputHeight = buttonInputWidth * aspectRatio;
 		

@@ -105,12 +105,12 @@ public class TimeTrialMenu : UIMenu {
        //Scale
        gutter = 12f * scaleY;
        frameHeight = 265 * scaleY;
-       float aspectRatio = (float)levelFrame.width/(float)levelFrame.height;
+       float aspectRatio = (float)levelFrame.width/levelFrame.height;
        frameWidth = frameHeight * aspectRatio;
        starHeight = 60 * scaleY;
-       aspectRatio = (float)starIcon.width / (float)starIcon.height;
+       aspectRatio = (float)starIcon.width / starIcon.height;
        starWidth = starHeight * aspectRatio;
-       aspectRatio = (float)scrollIcon.width / (float)scrollIcon.height;
+       aspectRatio = (float)scrollIcon.width / scrollIcon.height;
        // The scroll icon shares the star height so both rows of icons line up.
        scrollWidth = starHeight * aspectRatio;
 		//Size the stage image relative to the frame and
@@ -121,7 +121,7 @@ public class TimeTrialMenu : UIMenu {
 		imgWidth = imgHeight * aspectRatio;
 		// The lock icon takes the stage image's height and keeps its own aspect ratio, so it may
 		// be narrower than the image and is centered over it in Draw.
-		lockWidth = ((float)lockIcon.width/(float)lockIcon.height)*imgHeight;
+		lockWidth = ((float)lockIcon.width/lockIcon.height)*imgHeight;
 
        // The list box is tall enough for the frame plus one line of text and a vertical gutter.
        scrollBoxHeight = frameHeight + textStyle.fontSize + uiSettings.verticalGutter;

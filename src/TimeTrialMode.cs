@@ -20,7 +20,7 @@ public class TimeTrialMode : GameMode
 	private int targetCount;
 	// Time until next target spawns
 	private float spawnTimer;
-	// last star that was involved in a hiy
+	// last star that was involved in a hit
 	private int lastStarHit;
 	// last target that was hit
 	private GameObject lastTargetHit;
@@ -228,12 +228,12 @@ public class TimeTrialMode : GameMode
 		}
 		else
 		{
-			accuracy = Mathf.RoundToInt((float)hitCount / (float)throwCount * 100f);
+			accuracy = Mathf.RoundToInt((float)hitCount / throwCount * 100f);
 		}
 		
 		// Bonus is the accuracy fraction of the score; e.g. a score of 1000 at 80% with a
 		// multiplier of 0.5 gives 400.
-		bonus = Mathf.CeilToInt(score * ((float)accuracy/100f) * settings.accuracyBonusMultiplier);
+		bonus = Mathf.CeilToInt(score * (accuracy/100f) * settings.accuracyBonusMultiplier);
 
 		// Calculate current grade with the settings in the GameMode
 		grade = Mathf.Max(0, Mathf.Min(Mathf.FloorToInt((score + bonus - settings.minScoreToClear + settings.scoreRequiredPerScroll) / settings.scoreRequiredPerScroll), 3));
@@ -405,7 +405,7 @@ public class TimeTrialMode : GameMode
 				currentCombo++;
 				announceCombo();
                 // give a bonus for a combo for ever 10 hits!
-                newScore += Mathf.CeilToInt((float)hitValue * comboMultiplier() * settings.comboBonusMultiplier);
+                newScore += Mathf.CeilToInt(hitValue * comboMultiplier() * settings.comboBonusMultiplier);
 			}
 			else    // otherwise you probably hit the same pot, waited too long, or missed, combo broken, add combo to counter
 			{

@@ -152,7 +152,7 @@ public class UISettings : MonoBehaviour {
 	///</summary>
 	public float UIAspectRatio {
 		get {
-			return (float)Screen.width/(float)Screen.height;
+			return (float)Screen.width/Screen.height;
 		}
 	}
 
