@@ -81,7 +81,7 @@ public abstract class GameMode : MonoBehaviour, TargetObserver
 	// Rectangle to center the announcement in
 	protected Rect announcementRect;
 
-	#region `Game Mode Implementation`
+	#region Game Mode Implementation
 	public abstract void InitMode();
 	public abstract IEnumerator Complete();
 	public abstract void Tick();
@@ -97,7 +97,7 @@ public abstract class GameMode : MonoBehaviour, TargetObserver
 	public abstract void pause(bool pause);
 	#endregion
 	
-	#region `Public Properties`
+	#region Public Properties
 	public float GameTime
 	{
 		get { return gameTime; }

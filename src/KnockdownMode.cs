@@ -26,7 +26,7 @@ public class KnockdownMode : GameMode
     // State the round was in when paused, restored on resume
     private StateType stateBeforePause;
 
-    #region `Implementation of GameMode`
+    #region Implementation of GameMode
     public override void InitMode()
     {
         // Set local game type variable

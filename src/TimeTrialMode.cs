@@ -296,7 +296,7 @@ public class TimeTrialMode : GameMode
 	{
         // Both branches require a state change, so repeated pause calls cannot overwrite the saved
         // time scale with 0.
-        if (state != StateType.Paused && pause == true)
+        if (state != StateType.Paused && pause)
 		{
 			stateBeforePause = state;
 			state = StateType.Paused;
@@ -304,7 +304,7 @@ public class TimeTrialMode : GameMode
 			Time.timeScale = 0;
 			uiManager.showPauseScreen();
 		}
-		else if (state == StateType.Paused && pause == false)
+		else if (state == StateType.Paused && !pause)
 		{
 			state = stateBeforePause;
 			Time.timeScale = timeScale;

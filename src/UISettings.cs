@@ -193,7 +193,7 @@ public class UISettings : MonoBehaviour {
 				gutter *= 1.5f;
 			}
 		}
-		//Work our way up a le dder in that if the screen is big enough,
+		//Work our way up a ladder, in that if the screen is big enough,
 		//we'll modify all these settings.
         if(Screen.height > 700) {
             verticalGutter *= 3f;
