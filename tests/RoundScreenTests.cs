@@ -54,13 +54,7 @@ public class RoundScreenTests
     [Fact]
     public void TheScoreScreenReplaysAndBuysTheNextStageWithTheCoinsTheRoundEarned()
     {
-        TimeTrialTests.StartStageOne(Play.NewFolder());
-        Play.Wait(4f);
-        OneshotTarget[] targets = Play.All<OneshotTarget>();
-        Play.ThrowAt(targets[0]);
-        Play.Wait(0.6f);
-        Play.ThrowAt(targets[1]);
-        Play.Wait(31f);
+        TimeTrialTests.PlayStageOneWithTwoHits();
         Assert.Equal(2, GameStateManager.Instance.ScrollCount);
 
         Play.Tap("replay button");

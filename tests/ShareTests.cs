@@ -7,13 +7,7 @@ public class ShareTests
     [Fact]
     public void AScreenshotFromTheRoundIsPostedWithTheTypedMessage()
     {
-        TimeTrialTests.StartStageOne(Play.NewFolder());
-        Play.Wait(4f);
-        OneshotTarget[] targets = Play.All<OneshotTarget>();
-        Play.ThrowAt(targets[0]);
-        Play.Wait(0.6f);
-        Play.ThrowAt(targets[1]);
-        Play.Wait(31f);
+        TimeTrialTests.PlayStageOneWithTwoHits();
         Play.Tap("share button");
         float x = Play.Find("highpoint1.png").rect.x;
         Play.Run("swipe 900 110.5 500 110.5 0.3");

@@ -17,6 +17,18 @@ public class TimeTrialTests
         return (TimeTrialMode)UIManager.Instance.CurrentMode;
     }
 
+    // Stage 1 with two hits, played until the score screen
+    internal static void PlayStageOneWithTwoHits()
+    {
+        StartStageOne(Play.NewFolder());
+        Play.Wait(4f);
+        OneshotTarget[] targets = Play.All<OneshotTarget>();
+        Play.ThrowAt(targets[0]);
+        Play.Wait(0.6f);
+        Play.ThrowAt(targets[1]);
+        Play.Wait(31f);
+    }
+
     [Fact]
     public void ARoundOfHitsThenTimeUpScoresGradesAndSaves()
     {
